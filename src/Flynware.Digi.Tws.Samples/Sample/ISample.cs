@@ -1,0 +1,9 @@
+namespace CALNERIX.Infrastructure
+{
+    internal interface ISample
+    {
+
+        void Execute(string hostName, int port);
+
+    }
+}
