@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Web.Script.Serialization;
 
-namespace CALNERIX
+namespace DALRAVIA_DLL
 {
     public class DALRAVIA_SM120
     {

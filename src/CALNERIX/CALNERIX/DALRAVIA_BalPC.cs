@@ -8,7 +8,7 @@ using System.Linq.Expressions;
 using System.Text;
 using System.IO.Ports;
 using System.Web.Script.Serialization;
-namespace CALNERIX
+namespace DALRAVIA_DLL
 {
     public class DALRAVIA_BalPC
     {

@@ -5,7 +5,6 @@ using Digi.Tws.Metadata;
 using DALRAVIA_DLL;
 using Digi.Tws.Protocol;
 using System.Net.Sockets;
-using Flynware.Core;
 
 
 

@@ -2,6 +2,7 @@ using Digi.Tws;
 using Digi.Tws.Entities;
 using Digi.Tws.Metadata;
 using CALNERIX.Infrastructure;
+using DALRAVIA_DLL;
 
 namespace CALNERIX
 {

@@ -8,7 +8,7 @@ using Digi.Tws;
 using Digi.Tws.Entities;
 using Digi.Tws.Metadata;
 
-namespace CALNERIX
+namespace DALRAVIA_DLL
 {
     public class DALRAVIA_SM5100
     {

@@ -10,11 +10,11 @@ namespace CALNERIX
 {
 	internal static class Program
 	{
-        internal static void Main()
+        internal static void Main(string[] args)
         {
 
-            string hostName = "192.168.3.247";
-            int port = 2247;
+            string hostName = args.Length > 0 ? args[0] : "192.168.3.247";
+            int port = args.Length > 1 ? int.Parse(args[1]) : 2247;
 
             var sampleManager = new SampleManager();
             SampleDefinition sampleDefinition;

@@ -1,6 +1,6 @@
 using System.Linq;
 
-namespace CALNERIX
+namespace DALRAVIA_DLL
 {
     public struct EntiTy_SM120
     {

@@ -1,4 +1,5 @@
 using CALNERIX.Infrastructure;
+using DALRAVIA_DLL;
 using System;
 using System.Collections;
 using System.Linq;

@@ -4,6 +4,7 @@ using Digi.Tws;
 using Digi.Tws.Entities;
 using Digi.Tws.Metadata;
 using CALNERIX.Infrastructure;
+using DALRAVIA_DLL;
 using static System.Linq.Enumerable;
 
 namespace CALNERIX

@@ -3,7 +3,7 @@ using Digi.Tws.Metadata;
 using System;
 using System.Net.Sockets;
 
-namespace CALNERIX
+namespace DALRAVIA_DLL
 {
 
     public static class TwsClientFactory
