@@ -139,7 +139,7 @@ namespace DALRAVIA.Tests
             Write(ScaleType.SM5100,
                   new TwsPlu { Code = 1 }, new TwsPlu { Code = 2 }, new TwsPluGroup { Code = 3 }, new TwsPresetKey { Code = 4 },
                   new TwsClerk { Code = 5 }, new TwsClerk { Code = 6 },
-                  new TwsReceipt { Code = 42 }, new TwsReceipt { Code = 43 },
+                  new TwsReceipt { Code = 42, TotalBarCodeData = ReceiptBarCode }, new TwsReceipt { Code = 43 },
                   new TwsWeighing { Code = 1, TotalReceiptCode = 42 }, new TwsWeighing { Code = 2, TotalReceiptCode = 42 },
                   new TwsWeighing { Code = 3, TotalReceiptCode = 43 });
 
@@ -147,7 +147,9 @@ namespace DALRAVIA.Tests
             Assert.Equal(new[] { 2 }, Scale.Codes(37));
             DALRAVIA_SM5100.Supprime_OBJ(Host, Port, new TwsClerk { Code = 5 }, ScaleType.SM5100);
             Assert.Equal(new[] { 6 }, Scale.Codes(68));
-            DALRAVIA_SM5100.Supprime_Ticket_ParcoursComplet_EntetEtLigne_ById(Host, Port, 42, "", ScaleType.SM5100);
+            DALRAVIA_SM5100.Supprime_Ticket_ParcoursComplet_EntetEtLigne_ById(Host, Port, 42, "2012345678900", ScaleType.SM5100);
+            Assert.Equal(new[] { 42, 43 }, Scale.Codes(82));
+            DALRAVIA_SM5100.Supprime_Ticket_ParcoursComplet_EntetEtLigne_ById(Host, Port, 42, "2012345678901", ScaleType.SM5100);
             Assert.Equal(new[] { 43 }, Scale.Codes(82));
             Assert.Equal(new[] { 3 }, Scale.Codes(81));
 
@@ -190,14 +192,15 @@ namespace DALRAVIA.Tests
                                       ActualPrice = 495, ItemName = "Pâté", TaxRate = 55, Flags = 4, UnitPriceAfterDiscount = 900, ItemCode = 8 },
                   new TwsPCWeighing { Code = 42002, PluCode = 12, Flags = 3 },
                   new TwsPCWeighing { Code = 4300, PluCode = 13 },
-                  new TwsPCWeighing { Code = 42, PluCode = 14 });
+                  new TwsPCWeighing { Code = 42, PluCode = 14 },
+                  new TwsPCWeighing { Code = 420001, PluCode = 15 });
 
             Assert.Equal("42|2012345678901|261211|1250|09:05:00|Marie|50",
                          DALRAVIA_BalPC.Lecture_TicketsEntete_RetourChaine(Host, Port, ScaleType.PC_N4));
             Assert.Equal("3325|500|1|990|495|Pâté|55|Correction|0|900|8|42001|0000000000000" + Environment.NewLine
                          + "12|0|0|0|0||0||0|0|0|42002|0000000000000",
                          DALRAVIA_BalPC.Lecture_TicketsLignes_RetourChaine(Host, Port, "42", ScaleType.PC_N4, false));
-            Assert.Equal(4, DALRAVIA_BalPC.Lecture_TicketsLignes_RetourChaine(Host, Port, "42", ScaleType.PC_N4, true)
+            Assert.Equal(5, DALRAVIA_BalPC.Lecture_TicketsLignes_RetourChaine(Host, Port, "42", ScaleType.PC_N4, true)
                                           .Split(new[] { Environment.NewLine }, StringSplitOptions.None).Length);
         }
 

@@ -90,7 +90,7 @@ namespace DALRAVIA_DLL
                     {
                         if (nbrSaisiMsg.Length > idTicket.Length)
                         {
-                            if (nbrSaisiMsg.Substring(0, idTicket.Length).Equals(idTicket))
+                            if ((item.GetCode() / 1000).ToString().Equals(idTicket))
                             {
                                 insert = true;
                             }
@@ -507,10 +507,10 @@ namespace DALRAVIA_DLL
         // Description : Suppression complete des TICKET (entête et ligne)
         public static void Supprime_Ticket_ALL(String hostName, Int32 port, ScaleType typ)
         {
-            using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, ScaleType.LP_SC3))
+            using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                twsClient.DeleteFile<TwsReceipt>();
-                twsClient.DeleteFile<TwsWeighing>();
+                twsClient.DeleteFile<TwsPCReceipt>();
+                twsClient.DeleteFile<TwsPCWeighing>();
             }
         }
 

@@ -249,7 +249,7 @@ namespace DALRAVIA_DLL
 
         public static void Supprime_Ticket_ALL(string hostName, int port, ScaleType typ)
         {
-            using (var client = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, ScaleType.SM5100))
+            using (var client = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
                 client.DeleteFile<TwsReceipt>();
                 client.DeleteFile<TwsWeighing>();
@@ -259,7 +259,7 @@ namespace DALRAVIA_DLL
 
         public static void Supprime_Ticket_ParcoursComplet_EntetEtLigne_ById(string hostName, int port, int idTicket, string cdBarreScan, ScaleType typ)
         {
-            using (var client = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, ScaleType.SM5100))
+            using (var client = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
 
                 var entities = client.ReadFile<TwsReceipt>().ToList();
@@ -269,7 +269,7 @@ namespace DALRAVIA_DLL
                     string BarCode = BitConverter.ToString(sample.TotalBarCodeData).Substring(0, 19);
                     BarCode = BarCode.Replace("-", "");
 
-                    if (sample.Code == idTicket)
+                    if (sample.Code == idTicket && BarCode == cdBarreScan)
                     {
                         foreach (var weighing in entitiesWeighing)
                         {
