@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text;
 using Digi.Tws;
 using Digi.Tws.Entities;
@@ -15,7 +16,7 @@ namespace TWS.DALRAVIA
                 ScaleType st = ScaleType.Sm5;
                 st = ScaleType.Sm5100;
 
-                byte[] data = Encoding.ASCII.GetBytes(cheminImg);
+                byte[] data = File.ReadAllBytes(cheminImg);
                 TwsImage twsImage = new TwsImage { 
                                                         Code = codeImage, 
                                                         Stride = 5, 
@@ -30,6 +31,10 @@ namespace TWS.DALRAVIA
 
             }
             catch (TwsException ex)
+            {
+                return "Exception : " + ex.ToString();
+            }
+            catch (IOException ex)
             {
                 return "Exception : " + ex.ToString();
             }

@@ -1,6 +1,6 @@
 using System;
+using System.IO;
 using System.Linq;
-using System.Text;
 using DALRAVIA_DLL;
 using Digi.Tws;
 using Digi.Tws.Entities;
@@ -181,6 +181,15 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
+        public void L16_PluRefusedByTheScale_AnswersTheException()
+        {
+            var noCode = ArticleWithComplements();
+            noCode.code = 0;
+            Assert.StartsWith("Exception : ", GALVONEX_TWS_PLU.GALVONEX_Cree_PLU(noCode, "", ScaleType.SM5100, Host, Port));
+            Assert.StartsWith("Exception : ", GALVONEX_TWS_PLU.GALVONEX_Cree_PLU_Tracabilite(noCode, "plu0", ScaleType.SM120, Host, Port));
+        }
+
+        [Fact]
         public void L17_ShopTaxClerk()
         {
             Assert.Equal("1", GALVONEX_TWS_ITEM.Magasin_ecrire_TwsShop(Host, Port, 1, "Boucherie Martin", 123456789, ScaleType.PC_N4));
@@ -197,11 +206,15 @@ namespace DALRAVIA.Tests
         [Fact]
         public void L18_Images_WriteDeleteOneDeleteAll()
         {
-            Assert.Equal("1", GALVONEX_TWS_IMAGE.Img_ecritureBalPC(Host, Port, 1, "img/porc.bmp"));
-            Assert.Equal("1", GALVONEX_TWS_IMAGE.Img_ecritureBalPC(Host, Port, 2, "img/boeuf.bmp"));
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, new byte[] { 0x42, 0x4D, 0x00, 0xFF });
+            Assert.Equal("1", GALVONEX_TWS_IMAGE.Img_ecritureBalPC(Host, Port, 1, path));
+            Assert.Equal("1", GALVONEX_TWS_IMAGE.Img_ecritureBalPC(Host, Port, 2, path));
+            File.Delete(path);
             var image = ReadOne<TwsImage>(1);
-            Assert.Equal("img/porc.bmp", Encoding.ASCII.GetString(image.Data));
+            Assert.Equal(new byte[] { 0x42, 0x4D, 0x00, 0xFF }, image.Data);
             Assert.Equal(5, image.Stride);
+            Assert.StartsWith("Exception : ", GALVONEX_TWS_IMAGE.Img_ecritureBalPC(Host, Port, 3, path));
 
             Assert.Equal("1", GALVONEX_TWS_IMAGE.Img_supprimeBalPC(Host, Port, 1));
             Assert.Equal(new[] { 2 }, Scale.Codes(55));

@@ -316,22 +316,23 @@ namespace TWS.DALRAVIA
             TwsPlu twsPlu = new TwsPlu();
             twsPlu = GALVONEX_Article_Digi_To_TWSPLU( ArtVelmetia, st);
 
+            string sRet = "1";
             try
             {
                 switch (st)
                 {
                     case ScaleType.SM120:
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
                         break;
 
                     case ScaleType.SM5100:
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
                         break;
 
                     case ScaleType.PC_N4:
                         // Nouveau code qui utilise les procédures TWS
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
-                        GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        if (sRet == "1") GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
 
                         break;
                 }
@@ -340,7 +341,7 @@ namespace TWS.DALRAVIA
             {
                 return "Exception : " + ex.ToString();
             }
-            return "1";
+            return sRet;
         }
 
         public static TwsPlu GALVONEX_Article_Digi_To_TWSPLU(GALVONEX_Article_Digi ArtVelmetia, ScaleType st)
@@ -502,25 +503,26 @@ namespace TWS.DALRAVIA
             TwsPlu twsPlu = new TwsPlu();
              twsPlu = GALVONEX_Article_Digi_To_TWSPLU(ArtVelmetia, st);
 
+            string sRet = "1";
             try
             {
                 switch (st)
                 {
                     case ScaleType.SM120:
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
 
                         break;
 
                     case ScaleType.SM5100:
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
-                        GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        if (sRet == "1") GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
                         break;
 
                     case ScaleType.PC_N4:
                         // Nouveau code qui utilise les procédures TWS
 
-                        PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
-                        GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
+                        sRet = PLU_ecrire(hostName, port, twsPlu.Code, csvLigneDatas, twsPlu, st);
+                        if (sRet == "1") GALVONEX_Cree_PluComplements(ArtVelmetia, twsPlu, st, hostName, port);
                         break;
                 }
             }
@@ -528,7 +530,7 @@ namespace TWS.DALRAVIA
             {
                 return "Exception : " + ex.ToString();
             }
-            return "1";
+            return sRet;
         }
     }
 
