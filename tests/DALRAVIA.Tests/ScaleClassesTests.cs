@@ -168,7 +168,7 @@ namespace DALRAVIA.Tests
                   new TwsPCWeighing { Code = 42001, ItemCode = 8 }, new TwsPCReceipt { Code = 42, TotalNet = 300 },
                   new TwsPlu { Code = 3, Name = "Rôti" }, new TwsClerk { Code = 4, Name = "Marie" },
                   new TwsPluGroup { Code = 5, Name = "Porc" }, new TwsDepartment { Code = 6, Name = "Boucherie" },
-                  new TwsPCPresetKey { Code = 7, SwitchNumber = 3 });
+                  new TwsPCPresetKey { Code = 7, SwitchNumber = 3, KeyType = TwsPCPresetKeyType.MessageItem });
 
             Assert.Equal(8, ((TwsPCWeighing)DALRAVIA_BalPC.Lecture_TicketsLignes(Host, Port, ScaleType.PC_N4, true)[0]).ItemCode);
             Assert.Equal(8, Json(DALRAVIA_BalPC.Lecture_TicketsLignes(Host, Port, ScaleType.PC_N4, false)[0])["ItemCode"]);
@@ -180,6 +180,7 @@ namespace DALRAVIA.Tests
             Assert.Equal("Porc", Json(DALRAVIA_BalPC.Lecture_Famille(Host, Port, ScaleType.PC_N4, false)[0])["Name"]);
             Assert.Equal("Boucherie", Json(DALRAVIA_BalPC.Lecture_Rayon(Host, Port, ScaleType.PC_N4, false)[0])["Name"]);
             Assert.Equal(3, Json(DALRAVIA_BalPC.Lecture_Touche(Host, Port, ScaleType.PC_N4, false)[0])["SwitchNumber"]);
+            Assert.Equal(TwsPCPresetKeyType.MessageItem, ((TwsPCPresetKey)DALRAVIA_BalPC.Lecture_Touche(Host, Port, ScaleType.PC_N4, true)[0]).KeyType);
         }
 
         [Fact]

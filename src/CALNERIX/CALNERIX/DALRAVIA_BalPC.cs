@@ -270,7 +270,7 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsPluFileEntities = twsClient.ReadFile<TwsPresetKey>().ToList();
+                var twsPluFileEntities = twsClient.ReadFile<TwsPCPresetKey>().ToList();
 
                 foreach (var item in twsPluFileEntities)
                 {
