@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using Digi.Tws;
 using Digi.Tws.Entities;
 using Digi.Tws.Metadata;
