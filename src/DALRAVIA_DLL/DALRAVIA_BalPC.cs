@@ -41,10 +41,10 @@ namespace DALRAVIA_DLL
             string resultat = "";
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsWeighingFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
+                var twsReceiptFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
             
                 Boolean prems = false;
-                foreach (var item in twsWeighingFileEntities)
+                foreach (var item in twsReceiptFileEntities)
                 {
                     if (prems)
                     {
@@ -73,7 +73,7 @@ namespace DALRAVIA_DLL
         public static string Lecture_TicketsLignes_RetourChaine(String hostName, Int32 port, String idTicket, ScaleType typ, Boolean toutesLignes)
         {
             string resultat = "";
-            string nbrSaisiMsg = "";
+            string codePesee = "";
             Boolean prems = false;
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
@@ -81,14 +81,14 @@ namespace DALRAVIA_DLL
                 foreach (TwsPCWeighing item in twsWeighingFileEntities)
                 {
                     Boolean insert = false;
-                    nbrSaisiMsg = item.GetCode().ToString();
+                    codePesee = item.GetCode().ToString();
                     if (toutesLignes)
                     {
                         insert = true;
                     }
                     else
                     {
-                        if (nbrSaisiMsg.Length > idTicket.Length)
+                        if (codePesee.Length > idTicket.Length)
                         {
                             if ((item.GetCode() / 1000).ToString().Equals(idTicket))
                             {
@@ -104,8 +104,8 @@ namespace DALRAVIA_DLL
                             resultat = resultat + Environment.NewLine;
                         }
 
-                        int adr = (int)item.Flags; // Le flag se true en hexa (besoin de conversion)
-                        string s = Convert.ToString(adr, 2); // On passe le nombre en binaire et on le met en string
+                        int flags = (int)item.Flags; // Le flag se true en hexa (besoin de conversion)
+                        string s = Convert.ToString(flags, 2); // On passe le nombre en binaire et on le met en string
                         String resultFlag = "";
                         // Test si ce binaire c'est un ticket de correction
                         //   00000100 -----------> c'est un ticket de correction 
@@ -133,7 +133,7 @@ namespace DALRAVIA_DLL
                                                          + "|" + item.MarkdownType.ToString()      //9 : Type de démarque
                                                          + "|" + item.UnitPriceAfterDiscount.ToString()   //10 : Remise à l'article 
                                                          + "|" + item.ItemCode.ToString()        
-                                                         + "|" + nbrSaisiMsg
+                                                         + "|" + codePesee
                                                          + "|" + BarCodeData
                                                          ;
                         prems = true;
@@ -149,8 +149,8 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsWeighingFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
-                foreach (var item in twsWeighingFileEntities)
+                var twsReceiptFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
+                foreach (var item in twsReceiptFileEntities)
                 {
                     if (arrayOfObjet)
                     {
@@ -197,9 +197,9 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsPluFileEntities = twsClient.ReadFile<TwsClerk>().ToList();
+                var twsClerkFileEntities = twsClient.ReadFile<TwsClerk>().ToList();
 
-                foreach (var item in twsPluFileEntities)
+                foreach (var item in twsClerkFileEntities)
                 {
                     if (arrayOfObjet)
                     {
@@ -221,9 +221,9 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsPluFileEntities = twsClient.ReadFile<TwsPluGroup>().ToList();
+                var twsPluGroupFileEntities = twsClient.ReadFile<TwsPluGroup>().ToList();
 
-                foreach (var item in twsPluFileEntities)
+                foreach (var item in twsPluGroupFileEntities)
                 {
                     if (arrayOfObjet)
                     {
@@ -246,9 +246,9 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsPluFileEntities = twsClient.ReadFile<TwsDepartment>().ToList();
+                var twsDepartmentFileEntities = twsClient.ReadFile<TwsDepartment>().ToList();
 
-                foreach (var item in twsPluFileEntities)
+                foreach (var item in twsDepartmentFileEntities)
                 {
                     if (arrayOfObjet)
                     {
@@ -270,9 +270,9 @@ namespace DALRAVIA_DLL
             var _arrayObj = new ArrayList();
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
-                var twsPluFileEntities = twsClient.ReadFile<TwsPCPresetKey>().ToList();
+                var twsPresetKeyFileEntities = twsClient.ReadFile<TwsPCPresetKey>().ToList();
 
-                foreach (var item in twsPluFileEntities)
+                foreach (var item in twsPresetKeyFileEntities)
                 {
                     if (arrayOfObjet)
                     {
@@ -294,9 +294,9 @@ namespace DALRAVIA_DLL
 
         public static int GetPluNameMaxSize()
         {
-            TwsMetadataManager prop = Digi.Tws.Metadata.TwsMetadataManager.Default;
-            int _valEString = prop.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
-            return _valEString;
+            TwsMetadataManager metadataManager = Digi.Tws.Metadata.TwsMetadataManager.Default;
+            int pluNameMaxSize = metadataManager.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
+            return pluNameMaxSize;
         }
 
         // Description : Découpe le nom du produit en 5 lignes maximum
@@ -340,12 +340,12 @@ namespace DALRAVIA_DLL
 
         public static String MultiLine(String str)
         {
-            TwsMetadataManager prop = Digi.Tws.Metadata.TwsMetadataManager.Default;
-            int _valEString = prop.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
+            TwsMetadataManager metadataManager = Digi.Tws.Metadata.TwsMetadataManager.Default;
+            int pluNameMaxSize = metadataManager.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
             int max_row = 5;                                 // Nombre maximum de lignes d'affichage         
             Digi.Tws.Entities.TwsPlu pluGrdAff = new Digi.Tws.Entities.TwsPlu
             {
-                Name = str.CreateTwsMultiLineText(max_row, _valEString) // On passe le maximum nom produit à la fonction qui insert un retour charriot chaque X caractères 
+                Name = str.CreateTwsMultiLineText(max_row, pluNameMaxSize) // On passe le maximum nom produit à la fonction qui insert un retour charriot chaque X caractères 
             };
             return pluGrdAff.Name;
         }
@@ -354,34 +354,34 @@ namespace DALRAVIA_DLL
         {
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, ScaleType.NTEP_862))
             {
-                TwsPCPresetKeyType _Type_en;
+                TwsPCPresetKeyType keyType;
 
                 switch (valEnumkeytype)
                 {
                     case 0:
-                        _Type_en = TwsPCPresetKeyType.MenuItem;
+                        keyType = TwsPCPresetKeyType.MenuItem;
                         break;
                     case 1:
-                        _Type_en = TwsPCPresetKeyType.CategoryItem;
+                        keyType = TwsPCPresetKeyType.CategoryItem;
                         break;
                     case 2:
-                        _Type_en = TwsPCPresetKeyType.SpecialItem;
+                        keyType = TwsPCPresetKeyType.SpecialItem;
                         break;
                     case 5:
-                        _Type_en = TwsPCPresetKeyType.FunctionItem;
+                        keyType = TwsPCPresetKeyType.FunctionItem;
                         break;
                     case 6:
-                        _Type_en = TwsPCPresetKeyType.MessageItem;
+                        keyType = TwsPCPresetKeyType.MessageItem;
                         break;
                     default:
-                        _Type_en = (TwsPCPresetKeyType)valEnumkeytype;
+                        keyType = (TwsPCPresetKeyType)valEnumkeytype;
                         break;
                 }
 
                 var twsPreKey = new TwsPCPresetKey
                 {
                     Code = package * 100000 + (group - 1) * 1000 + number, // Code de la touche : paquet, groupe et numéro
-                    KeyType = (TwsPCPresetKeyType)_Type_en, // EntityItem = Plu car code lu va chercher ensuite le bon libelle en faisant au '4', SpecialItem = Plu cretion , FunctionItem : Plu précrée pour faire un #, MenuGroup regroupement de group
+                    KeyType = (TwsPCPresetKeyType)keyType, // EntityItem = Plu car code lu va chercher ensuite le bon libelle en faisant au '4', SpecialItem = Plu cretion , FunctionItem : Plu précrée pour faire un #, MenuGroup regroupement de group
                     SwitchNumber = codeEntity, // Code de l'entité liée à la touche
                     Name = libTouche
                 };
@@ -519,16 +519,16 @@ namespace DALRAVIA_DLL
             using (var twsClient = TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, typ))
             {
                 // Récupération des tickets en entêtes 
-                var twsWeighingFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
+                var twsReceiptFileEntities = twsClient.ReadFile<TwsPCReceipt>().ToList();
             
                 // Récupération des tickets en lignes 
-                var twsWeighingLigneFileEntities = twsClient.ReadFile<TwsPCWeighing>().ToList();
+                var twsWeighingFileEntities = twsClient.ReadFile<TwsPCWeighing>().ToList();
                
                 // On rentre dans les tickets en entêtes pour controler le code (idTicket) et le code barre du ticket
                 // ATTENTION : Il faut faire un boucle, Twsweighing permet de récupérer les lignes sauf qu'elle récupère tous les tickets
                 // donc impossible de les dissocier une à une. De plus quand en supprime les lignes puis l'entête la balance freeze
                 // il faut le faire en même temps
-                foreach (var item in twsWeighingFileEntities)
+                foreach (var item in twsReceiptFileEntities)
                 {
                 
                     // On reconstitue le message du ticket
@@ -537,7 +537,7 @@ namespace DALRAVIA_DLL
 
                     if ((item.Code == idTicket) && (TotalBarCodeData == cdBarreScan))
                     {
-                        foreach (var itemLigne in twsWeighingLigneFileEntities)
+                        foreach (var itemLigne in twsWeighingFileEntities)
                         {
                             // va supprimer toutes les lignes du transaction dans le groupe 
                             if (itemLigne.Code / 1000 == idTicket)

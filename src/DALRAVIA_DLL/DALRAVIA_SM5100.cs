@@ -87,7 +87,7 @@ namespace DALRAVIA_DLL
                     {
                         bTraite = true;
                     }
-                    string str = sample.TotalReceiptCode.ToString();
+                    string codeTicket = sample.TotalReceiptCode.ToString();
                     if (sample.TotalReceiptCode.ToString() == idTicket)
                     {
                         bTraite = true;
@@ -101,7 +101,7 @@ namespace DALRAVIA_DLL
 
                         string BarCode = BitConverter.ToString(sample.BarCodeData).Substring(0, 19);
                         BarCode = BarCode.Replace("-", "");
-                        sRet += sample.PluCode + "|" + sample.Weight + "|" + sample.Quantity + "|" + sample.UnitPrice + "|" + sample.UnitPrice + "|" + sample.ItemName + "|" + sample.TaxRate + "|" + sample.Flags + "|" + sample.MarkdownType + "|" + sample.UnitPriceAfterDiscount + "|" + str + "|" + sample.ItemReceiptCode + "|" + BarCode;
+                        sRet += sample.PluCode + "|" + sample.Weight + "|" + sample.Quantity + "|" + sample.UnitPrice + "|" + sample.UnitPrice + "|" + sample.ItemName + "|" + sample.TaxRate + "|" + sample.Flags + "|" + sample.MarkdownType + "|" + sample.UnitPriceAfterDiscount + "|" + codeTicket + "|" + sample.ItemReceiptCode + "|" + BarCode;
                         bPremierPassage = true;
                     }
                 }

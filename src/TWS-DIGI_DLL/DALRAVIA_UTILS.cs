@@ -97,7 +97,7 @@ namespace TWS.DALRAVIA
         }
 
         [TwsFile(97)]
-        private sealed class ClerKReceiptBuffer : TwsCodedEntity { }
+        private sealed class ClerkReceiptBuffer : TwsCodedEntity { }
 
         public static ArrayList PeseesEnCours_lecture(string hostName, int port, bool isSM5100, ScaleType st, bool arrayOfObjet)
         {
@@ -105,14 +105,14 @@ namespace TWS.DALRAVIA
 
             using (TwsClient twsClient = DALRAVIA_DLL.TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, st))
             {
-                List<ClerKReceiptBuffer> twsTaxes = twsClient.ReadFile<ClerKReceiptBuffer>().ToList();
-                foreach (ClerKReceiptBuffer twsTax in twsTaxes)
+                List<ClerkReceiptBuffer> receiptBuffers = twsClient.ReadFile<ClerkReceiptBuffer>().ToList();
+                foreach (ClerkReceiptBuffer receiptBuffer in receiptBuffers)
                 {
                     if (arrayOfObjet)
-                        aRet.Add(twsTax);
+                        aRet.Add(receiptBuffer);
                     else
                     {
-                        string jsonText = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(twsTax);
+                        string jsonText = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(receiptBuffer);
 
                         aRet.Add(jsonText);
                     }

@@ -13,7 +13,7 @@ namespace CALNERIX
     {
         public void Execute(string hostName, int port)
         {
-            var metadataManager = Tws120MetadataFactory.CreateMetadata(37, IntegralEncoding.Binary2ByteUnsigned);
+            var metadata = Tws120MetadataFactory.CreateMetadata(37, IntegralEncoding.Binary2ByteUnsigned);
             const string csvData = "1234,0,0,,,,,,,,,,,,,,,,456,,,,,,,,,1" +
                                   ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,,5,PLU test,,,,,,,,,,,,,,";
             var plu = new Tws120Entity
@@ -21,11 +21,11 @@ namespace CALNERIX
                               Code = 1234,
                               CsvData = Encoding.GetEncoding(1252).GetBytes(csvData)
                           };
-            plu.SetEffectiveRecordSize(metadataManager);
+            plu.SetEffectiveRecordSize(metadata);
             using (var client = TwsClientFactory.CreateSm120Client(hostName, port))
             {
                 Console.WriteLine("Envoi du PLU {0}...", plu.Code);
-                client.WriteEntity(plu, metadataManager);
+                client.WriteEntity(plu, metadata);
                 Console.WriteLine("PLU {0} envoyé avec succès.", plu.Code);
             }
 
