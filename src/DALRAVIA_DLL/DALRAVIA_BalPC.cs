@@ -294,9 +294,7 @@ namespace DALRAVIA_DLL
 
         public static int GetPluNameMaxSize()
         {
-            TwsMetadataManager metadataManager = Digi.Tws.Metadata.TwsMetadataManager.Default;
-            int pluNameMaxSize = metadataManager.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
-            return pluNameMaxSize;
+            return TwsMetadataManager.Default.GetPropertyMetadataFor<TwsPlu, string>(p => p.Name).MaxSize;
         }
 
         // Description : Découpe le nom du produit en 5 lignes maximum
@@ -340,10 +338,10 @@ namespace DALRAVIA_DLL
 
         public static String MultiLine(String str)
         {
-            TwsMetadataManager metadataManager = Digi.Tws.Metadata.TwsMetadataManager.Default;
-            int pluNameMaxSize = metadataManager.GetPropertyMetadataFor<Digi.Tws.Entities.TwsPlu, string>(p => p.Name).MaxSize;
+            TwsMetadataManager metadataManager = TwsMetadataManager.Default;
+            int pluNameMaxSize = metadataManager.GetPropertyMetadataFor<TwsPlu, string>(p => p.Name).MaxSize;
             int max_row = 5;                                 // Nombre maximum de lignes d'affichage         
-            Digi.Tws.Entities.TwsPlu pluGrdAff = new Digi.Tws.Entities.TwsPlu
+            TwsPlu pluGrdAff = new TwsPlu
             {
                 Name = str.CreateTwsMultiLineText(max_row, pluNameMaxSize) // On passe le maximum nom produit à la fonction qui insert un retour charriot chaque X caractères 
             };
@@ -381,7 +379,7 @@ namespace DALRAVIA_DLL
                 var twsPreKey = new TwsPCPresetKey
                 {
                     Code = package * 100000 + (group - 1) * 1000 + number, // Code de la touche : paquet, groupe et numéro
-                    KeyType = (TwsPCPresetKeyType)keyType, // EntityItem = Plu car code lu va chercher ensuite le bon libelle en faisant au '4', SpecialItem = Plu cretion , FunctionItem : Plu précrée pour faire un #, MenuGroup regroupement de group
+                    KeyType = keyType, // EntityItem = Plu car code lu va chercher ensuite le bon libelle en faisant au '4', SpecialItem = Plu cretion , FunctionItem : Plu précrée pour faire un #, MenuGroup regroupement de group
                     SwitchNumber = codeEntity, // Code de l'entité liée à la touche
                     Name = libTouche
                 };
@@ -584,16 +582,14 @@ namespace DALRAVIA_DLL
 
             }
 
-            var _arrayObjRayons = new ArrayList();
-            _arrayObjRayons = Lecture_Rayon(hostName, port, typ, true);
+            var _arrayObjRayons = Lecture_Rayon(hostName, port, typ, true);
             foreach (TwsDepartment item in _arrayObjRayons)
             {
                 Supprime_OBJ(hostName, port, item, typ);
             }
 
 
-            var _arrayObjFamilles = new ArrayList();
-            _arrayObjFamilles = Lecture_Famille(hostName, port, typ, true);
+            var _arrayObjFamilles = Lecture_Famille(hostName, port, typ, true);
             foreach (TwsPluGroup item in _arrayObjFamilles)
             {
                 Supprime_OBJ(hostName, port, item, typ);

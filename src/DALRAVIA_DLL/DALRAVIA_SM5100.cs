@@ -88,7 +88,7 @@ namespace DALRAVIA_DLL
                         bTraite = true;
                     }
                     string codeTicket = sample.TotalReceiptCode.ToString();
-                    if (sample.TotalReceiptCode.ToString() == idTicket)
+                    if (codeTicket == idTicket)
                     {
                         bTraite = true;
                     }

@@ -51,8 +51,7 @@ namespace TWS.DALRAVIA
 
         public static ticketSM_PC getStruct_ticketSM_PC(TwsPCReceipt o)
         {
-            ticketSM_PC ret;
-            ret = new ticketSM_PC();
+            ticketSM_PC ret = new ticketSM_PC();
             ret.idTicket = o.Code;
             ret.dateTicket = o.TotalRealTimeDate.ToString("yyyyMMdd");
             ret.remiseTicket = o.TotalDiscount;

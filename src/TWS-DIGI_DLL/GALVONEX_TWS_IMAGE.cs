@@ -12,8 +12,7 @@ namespace TWS.DALRAVIA
         {
             try
             {
-                ScaleType st = ScaleType.Sm5;
-                st = ScaleType.Sm5100;
+                ScaleType st = ScaleType.Sm5100;
 
                 byte[] data = File.ReadAllBytes(cheminImg);
                 TwsImage twsImage = new TwsImage { 

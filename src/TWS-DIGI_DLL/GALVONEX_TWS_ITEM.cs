@@ -49,7 +49,7 @@ namespace TWS.DALRAVIA
         {
             try
             {
-                TwsClerk twsClerk = new TwsClerk { Code = codeVendeur, Name = nomVendeur, Password = passIntVendeur }; ;
+                TwsClerk twsClerk = new TwsClerk { Code = codeVendeur, Name = nomVendeur, Password = passIntVendeur };
                 twsClerk.SetEffectiveRecordSize(TwsMetadataManager.Default);
 
                 using (var twsClient = DALRAVIA_DLL.TwsClientFactory.CreateTwsClient(hostName, port, TwsMetadataManager.Default, st))

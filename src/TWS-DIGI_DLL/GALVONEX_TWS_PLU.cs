@@ -313,8 +313,7 @@ namespace TWS.DALRAVIA
 
         public static string GALVONEX_Cree_PLU(GALVONEX_Article_Digi ArtVelmetia, string csvLigneDatas, ScaleType st, string hostName, int port)
         {
-            TwsPlu twsPlu = new TwsPlu();
-            twsPlu = GALVONEX_Article_Digi_To_TWSPLU( ArtVelmetia, st);
+            TwsPlu twsPlu = GALVONEX_Article_Digi_To_TWSPLU( ArtVelmetia, st);
 
             string sRet = "1";
             try
@@ -347,8 +346,7 @@ namespace TWS.DALRAVIA
         public static TwsPlu GALVONEX_Article_Digi_To_TWSPLU(GALVONEX_Article_Digi ArtVelmetia, ScaleType st)
         {
             if (ArtVelmetia.formatEtiquette > 0) ArtVelmetia.formatEtiquette += 16;
-            TwsLabelFormat LabelFormat = TwsLabelFormat.SmallLabelFormat01;
-            LabelFormat = (TwsLabelFormat)ArtVelmetia.formatEtiquette;
+            TwsLabelFormat LabelFormat = (TwsLabelFormat)ArtVelmetia.formatEtiquette;
 
             ArtVelmetia.codeBarre = ArtVelmetia.codeBarre * 10;
 
@@ -433,12 +431,12 @@ namespace TWS.DALRAVIA
                 twsPlu.QuantitySymbol = TwsQuantitySymbol.Kilogramme;
                 if (ArtVelmetia.energie == "")
                 {
-                    twsPlu.NormalFlags1 = TwsPluNormalFlags1.Plu1 | TwsPluNormalFlags1.WeightPrice | TwsPluNormalFlags1.WeightPrice |             //POId
+                    twsPlu.NormalFlags1 = TwsPluNormalFlags1.Plu1 | TwsPluNormalFlags1.WeightPrice |             //POId
                     TwsPluNormalFlags1.IncludeBarcodeinPlu;//Code à barre
                 }
                 else
                 {
-                    twsPlu.NormalFlags1 = TwsPluNormalFlags1.Plu1 | TwsPluNormalFlags1.WeightPrice | TwsPluNormalFlags1.WeightPrice |             //POId
+                    twsPlu.NormalFlags1 = TwsPluNormalFlags1.Plu1 | TwsPluNormalFlags1.WeightPrice |             //POId
                     TwsPluNormalFlags1.IncludeBarcodeinPlu |//Code à barre
                     TwsPluNormalFlags1.IncludeText3InPlu;//Description3
                 }
@@ -500,8 +498,7 @@ namespace TWS.DALRAVIA
 
         public static string GALVONEX_Cree_PLU_Tracabilite(GALVONEX_Article_Digi ArtVelmetia, string csvLigneDatas, ScaleType st, string hostName, int port)
         {
-            TwsPlu twsPlu = new TwsPlu();
-             twsPlu = GALVONEX_Article_Digi_To_TWSPLU(ArtVelmetia, st);
+            TwsPlu twsPlu = GALVONEX_Article_Digi_To_TWSPLU(ArtVelmetia, st);
 
             string sRet = "1";
             try

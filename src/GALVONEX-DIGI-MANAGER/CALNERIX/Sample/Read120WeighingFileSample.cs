@@ -16,9 +16,7 @@ namespace CALNERIX
 
                 public void Execute(string hostName, int port)
                 {
-                    ArrayList aRet = new ArrayList();
-
-                    aRet = DALRAVIA_SM120.Lecture_TicketsLignes(hostName, port, false);
+                    ArrayList aRet = DALRAVIA_SM120.Lecture_TicketsLignes(hostName, port, false);
                     foreach (string sret in aRet)
                     {
                         Console.WriteLine(" - Ticket {0} ", sret);

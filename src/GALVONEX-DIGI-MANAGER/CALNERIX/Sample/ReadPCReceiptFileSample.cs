@@ -16,9 +16,7 @@ namespace CALNERIX
     {
         public void Execute(string hostName, int port)
         {
-            ArrayList aRet = new ArrayList();
-
-            aRet = DALRAVIA_BalPC.Lecture_TicketsLignes(hostName, port, ScaleType.SM5500, false);
+            ArrayList aRet = DALRAVIA_BalPC.Lecture_TicketsLignes(hostName, port, ScaleType.SM5500, false);
             foreach (string sret in aRet)
             {
                 Console.WriteLine(" - Ticket {0} ", sret);
