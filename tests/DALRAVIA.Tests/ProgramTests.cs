@@ -8,13 +8,13 @@ using Xunit;
 
 namespace DALRAVIA.Tests
 {
-    // P0–P9: the console program as its users run it.
+    // The console program as its users run it.
     public class ProgramTests : ScaleTest
     {
         const string Success = "L'exemple s'est exécuté avec succès.";
 
         [Fact]
-        public void P0_Menu_ListsRejectsAndQuits()
+        public void Menu_ListsRejectsAndQuits()
         {
             string output = RunProgram("3\nabc\n\n");
 
@@ -25,7 +25,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P1_WritesPlu()
+        public void Sample1_WritesPlu()
         {
             Assert.Contains(Success, RunProgram("1\n\n"));
 
@@ -43,7 +43,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P2_ReadsWeighings()
+        public void Sample2_ReadsWeighings()
         {
             using (var client = Client())
                 client.WriteEntity(new TwsWeighing { Code = 1, PluCode = 12, Weight = 5, Quantity = 1, Flags = 3 });
@@ -55,7 +55,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P5_ReadsReceipts()
+        public void Sample5_ReadsReceipts()
         {
             using (var client = Client())
                 client.WriteEntity(new TwsReceipt { Code = 42, Flags = 2 });
@@ -67,7 +67,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P6_ReadsPCWeighingsAsJson()
+        public void Sample6_ReadsPCWeighingsAsJson()
         {
             using (var client = Client(ScaleType.SM5500))
                 client.WriteEntity(new TwsPCWeighing { Code = 7001, PluCode = 77, ItemName = "Jambon" });
@@ -81,7 +81,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P7_WritesPCPresetKey()
+        public void Sample7_WritesPCPresetKey()
         {
             Assert.Contains(Success, RunProgram("7\n\n"));
 
@@ -95,7 +95,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P8_WritesSm120PluAsCsv()
+        public void Sample8_WritesSm120PluAsCsv()
         {
             Assert.Contains(Success, RunProgram("8\n\n"));
 
@@ -110,7 +110,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void P9_ReadsSm120WeighingsAsJson()
+        public void Sample9_ReadsSm120WeighingsAsJson()
         {
             DALRAVIA_SM120.Efface_TicketsLignes(Host, Port, "001,002,03", 5, false, false);
 

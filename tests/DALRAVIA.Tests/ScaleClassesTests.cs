@@ -10,7 +10,7 @@ using Xunit;
 
 namespace DALRAVIA.Tests
 {
-    // L1–L12: DALRAVIA_SM120, DALRAVIA_SM5100 and DALRAVIA_BalPC called as another program calls them.
+    // DALRAVIA_SM120, DALRAVIA_SM5100 and DALRAVIA_BalPC called as another program calls them.
     public class ScaleClassesTests : ScaleTest
     {
         static readonly byte[] ReceiptBarCode = { 0x20, 0x12, 0x34, 0x56, 0x78, 0x90, 0x12 };
@@ -28,7 +28,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L1_Sm120_ReadsRecordsAsCsvAndAsJson()
+        public void Sm120_ReadsRecordsAsCsvAndAsJson()
         {
             DALRAVIA_SM120.Ecrire_Effacer_PLU(Host, Port, "12,Pâté,3€", 7, false, false);
 
@@ -40,7 +40,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L2_Sm120_WritesDeletesAndClears()
+        public void Sm120_WritesDeletesAndClears()
         {
             foreach (int code in new[] { 1, 2, 3 })
                 DALRAVIA_SM120.Ecrire_Effacer_vendeurs(Host, Port, "v" + code, code, false, false);
@@ -65,7 +65,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L3_Sm5100_ReadsFilesAsJson()
+        public void Sm5100_ReadsFilesAsJson()
         {
             Write(ScaleType.SM5100,
                   new TwsWeighing { Code = 1, PluCode = 12 }, new TwsReceipt { Code = 2, TotalNet = 300 },
@@ -80,7 +80,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L4_Sm5100_ReceiptsAndLinesAsText()
+        public void Sm5100_ReceiptsAndLinesAsText()
         {
             Write(ScaleType.SM5100,
                   new TwsReceipt { Code = 42, TotalBarCodeData = ReceiptBarCode, TotalRealTimeDate = new DateTime(2026, 12, 11),
@@ -99,7 +99,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L5_Sm5100_WritesPluAndKeyObject()
+        public void Sm5100_WritesPluAndKeyObject()
         {
             DALRAVIA_SM5100.Ecriture_PLU(Host, Port, new TwsPlu { Code = 3, UnitPrice = 250, Ingredient = "sel" });
             DALRAVIA_SM5100.Ecriture_TOUCHE_OBJ(Host, Port, new TwsPresetKey { Code = 8, KeyType = TwsPresetKeyType.Clerk });
@@ -119,7 +119,7 @@ namespace DALRAVIA.Tests
         [InlineData(2, TwsPresetKeyType.Discount)]
         [InlineData(6, TwsPresetKeyType.Clerk)]
         [InlineData(4, TwsPresetKeyType.FreeArticle)]
-        public void L5_Sm5100_KeyTypeMapping(int value, TwsPresetKeyType keyType)
+        public void Sm5100_KeyTypeMapping(int value, TwsPresetKeyType keyType)
         {
             DALRAVIA_SM5100.Ecriture_TOUCHE(Host, Port, 1, 3, 7, 55, "Jambon", value);
 
@@ -134,7 +134,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L6_Sm5100_DeletesWhatItNames()
+        public void Sm5100_DeletesWhatItNames()
         {
             Write(ScaleType.SM5100,
                   new TwsPlu { Code = 1 }, new TwsPlu { Code = 2 }, new TwsPluGroup { Code = 3 }, new TwsPresetKey { Code = 4 },
@@ -162,7 +162,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L7_PC_ReadsFilesAsObjectsAndAsJson()
+        public void PC_ReadsFilesAsObjectsAndAsJson()
         {
             Write(ScaleType.PC_N4,
                   new TwsPCWeighing { Code = 42001, ItemCode = 8 }, new TwsPCReceipt { Code = 42, TotalNet = 300 },
@@ -184,7 +184,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L8_PC_ReceiptsAndLinesAsText()
+        public void PC_ReceiptsAndLinesAsText()
         {
             Write(ScaleType.PC_N4,
                   new TwsPCReceipt { Code = 42, TotalBarCodeData = ReceiptBarCode, TotalRealTimeDate = new DateTime(2026, 12, 11),
@@ -206,7 +206,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L9_PC_PluNameHelpers()
+        public void PC_PluNameHelpers()
         {
             int maxSize = DALRAVIA_BalPC.GetPluNameMaxSize();
             Assert.Equal(TwsMetadataManager.Default.GetPropertyMetadataFor<TwsPlu, string>(p => p.Name).MaxSize, maxSize);
@@ -216,7 +216,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L10_PC_WritesEntities()
+        public void PC_WritesEntities()
         {
             DALRAVIA_BalPC.Ecriture_objEntity(Host, Port, new TwsClerk { Code = 4 }, ScaleType.PC_N4);
             DALRAVIA_BalPC.Ecriture_RayonFamille(Host, Port, new TwsPluGroup { Code = 5, DepartmentCode = 6 }, ScaleType.PC_N4);
@@ -239,7 +239,7 @@ namespace DALRAVIA.Tests
         [InlineData(5, TwsPCPresetKeyType.FunctionItem)]
         [InlineData(6, TwsPCPresetKeyType.MessageItem)]
         [InlineData(9, (TwsPCPresetKeyType)9)]
-        public void L10_PC_KeyTypeMapping(int value, TwsPCPresetKeyType keyType)
+        public void PC_KeyTypeMapping(int value, TwsPCPresetKeyType keyType)
         {
             DALRAVIA_BalPC.Ecriture_TOUCHE(Host, Port, 0, 2, 4, 55, "Jambon", value);
 
@@ -253,7 +253,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L11_ToNumericBarCode()
+        public void PC_ToNumericBarCode()
         {
             var data = new byte[] { 0x20, 0x12, 0x34, 0x56 };
             Assert.Equal("123456", DALRAVIA_BalPC.ToNumericBarCode(data, 1, 6));
@@ -265,7 +265,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L12_PC_DeletesWhatItNames()
+        public void PC_DeletesWhatItNames()
         {
             Write(ScaleType.PC_N4,
                   new TwsPlu { Code = 1 }, new TwsPlu { Code = 2 }, new TwsPCPlu2 { Code = 1 }, new TwsPCPlu2 { Code = 2 },

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace DALRAVIA.Tests
 {
-    // L13–L19: the TWS.DALRAVIA calls, made with an article and a host and port.
+    // The TWS.DALRAVIA calls, made with an article and a host and port.
     public class TwsDalraviaTests : ScaleTest
     {
         static GALVONEX_Article_Digi Article()
@@ -43,7 +43,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L13_DepartmentAndGroup_WithTheirDefaults()
+        public void DepartmentAndGroup_WithTheirDefaults()
         {
             Assert.Equal("1", GALVONEX_TWS_PLU.PLU_DEP_Ecrire_TwsDepartment_Rayon(Host, Port, 0, "", ScaleType.PC_N4));
             Assert.Equal("1", GALVONEX_TWS_PLU.PLU_DEP_Ecrire_TwsDepartment_Rayon(Host, Port, 5, "Boucherie", ScaleType.PC_N4));
@@ -63,7 +63,7 @@ namespace DALRAVIA.Tests
         [InlineData(ScaleType.SM5100)]
         [InlineData(ScaleType.PC_N4)]
         [InlineData(ScaleType.LP_SC3)]
-        public void L14_Plu_WriteDeleteDeleteAll_ByScaleType(ScaleType scaleType)
+        public void Plu_WriteDeleteDeleteAll_ByScaleType(ScaleType scaleType)
         {
             foreach (int code in new[] { 1, 2 })
                 Assert.Equal("1", GALVONEX_TWS_PLU.PLU_ecrire(Host, Port, code, "plu" + code, new TwsPlu { Code = code, UnitPrice = code * 100 }, scaleType));
@@ -79,14 +79,14 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L14_Plu_RefusedByTheScale_AnswersTheException()
+        public void Plu_RefusedByTheScale_AnswersTheException()
         {
             Assert.StartsWith("Exception : ", GALVONEX_TWS_PLU.PLU_ecrire(Host, Port, 0, "plu0", null, ScaleType.SM120));
             Assert.StartsWith("Exception : ", GALVONEX_TWS_PLU.PLU_ecrire(Host, Port, 0, "", new TwsPlu(), ScaleType.PC_N4));
         }
 
         [Fact]
-        public void L15_WeighedArticle_WithPromotion_ToTwsPlu()
+        public void WeighedArticle_WithPromotion_ToTwsPlu()
         {
             var article = ArticleWithComplements();
             article.pesable = true;
@@ -120,7 +120,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L15_UnitArticle_WithDegressiveLimits_ToTwsPlu()
+        public void UnitArticle_WithDegressiveLimits_ToTwsPlu()
         {
             var article = ArticleWithComplements();
             article.formatEtiquette = 0;
@@ -147,7 +147,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L16_PcArticle_WithItsComplements()
+        public void PcArticle_WithItsComplements()
         {
             Assert.Equal("1", GALVONEX_TWS_PLU.GALVONEX_Cree_PLU(ArticleWithComplements(), "", ScaleType.PC_N4, Host, Port));
 
@@ -163,7 +163,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L16_Sm5100Article_ComplementsOnlyWithTraceability()
+        public void Sm5100Article_ComplementsOnlyWithTraceability()
         {
             Assert.Equal("1", GALVONEX_TWS_PLU.GALVONEX_Cree_PLU(ArticleWithComplements(), "", ScaleType.SM5100, Host, Port));
             Assert.Equal(new[] { 21 }, Scale.Codes(37));
@@ -181,7 +181,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L16_PluRefusedByTheScale_AnswersTheException()
+        public void CreePlu_RefusedByTheScale_AnswersTheException()
         {
             var noCode = ArticleWithComplements();
             noCode.code = 0;
@@ -190,7 +190,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L17_ShopTaxClerk()
+        public void ShopTaxClerk()
         {
             Assert.Equal("1", GALVONEX_TWS_ITEM.Magasin_ecrire_TwsShop(Host, Port, 1, "Boucherie Martin", 123456789, ScaleType.PC_N4));
             Assert.Equal("1", GALVONEX_TWS_ITEM.TVA_ecrire_TwsTax(Host, Port, 2, 550, ScaleType.PC_N4));
@@ -204,7 +204,7 @@ namespace DALRAVIA.Tests
         }
 
         [Fact]
-        public void L18_Images_WriteDeleteOneDeleteAll()
+        public void Images_WriteDeleteOneDeleteAll()
         {
             string path = Path.GetTempFileName();
             File.WriteAllBytes(path, new byte[] { 0x42, 0x4D, 0x00, 0xFF });
@@ -226,7 +226,7 @@ namespace DALRAVIA.Tests
         sealed class PendingReceipt : TwsCodedEntity { }
 
         [Fact]
-        public void L19_Utils()
+        public void Utils_ReceiptStructPurgesAndBuffer()
         {
             var receipt = DALRAVIA_UTILS.getStruct_ticketSM_PC(new TwsPCReceipt
             {
